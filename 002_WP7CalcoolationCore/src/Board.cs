@@ -169,7 +169,7 @@ namespace WP7Calcoolation.Core
                  s = "";
                 for (int row = 0; row < size; row++)
                 {
-                        list.Add(matrix.Cell(row,column).UserValue);
+                        list.Add(matrix.Cell(column,row).UserValue);
                 }
                 list.Sort();
                 for (int ii = 0; ii < size; ii++)
@@ -563,7 +563,7 @@ namespace WP7Calcoolation.Core
         public CellMatrix Matrix
         {
             get { return matrix; }
-            set { matrix = value; }
+            set { matrix = value; size = value.MatrixSize; }
         }
 
 

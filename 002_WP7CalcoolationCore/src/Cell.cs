@@ -6,7 +6,7 @@ namespace WP7Calcoolation.Core
     /// One grid square: the solved digit and the digits still allowed as strings, plus the player's
     /// entry.
     /// </summary>
-    [DataContract]
+    [DataContract(IsReference = true)]
     public class Cell
     {
         private string cellValue;
