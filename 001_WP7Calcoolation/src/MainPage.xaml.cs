@@ -19,7 +19,7 @@ namespace WP7Calcoolation
 	{
 		int size = 4;
 		CellBox[,] cellBoxes;
-		Point startPoint = new Point(10, 0);
+		System.Windows.Point startPoint = new System.Windows.Point(10, 0);
 		int cellSize = 115;
 		CellBox selectedCellbox;
 
@@ -318,16 +318,16 @@ namespace WP7Calcoolation
 			string strOperation = "";
 			switch (cage.Operation)
 			{
-				case Operations.Addition:
+				case Operations.Plus:
 					strOperation = "+";
 					break;
-				case Operations.Subtraction:
+				case Operations.Minus:
 					strOperation = "-";
 					break;
-				case Operations.Multiplication:
+				case Operations.Multiply:
 					strOperation = "x";
 					break;
-				case Operations.Division:
+				case Operations.Divide:
 					strOperation = "÷";
 					break;
 			}
