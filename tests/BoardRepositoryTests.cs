@@ -42,6 +42,9 @@ namespace WP7Calcoolation.Tests
             Cell wrong = board.Matrix.Cell(3, 4);
             wrong.UserValue = wrong.UserValue % 5 + 1;
             Assert.False(board.TestResult());
+            // The resumed board knows its size, so its rows and columns alone reject the digit.
+            board.Cages.Clear();
+            Assert.False(board.TestResult());
 
             BoardRepository.DeletePreviousGame();
             Assert.False(BoardRepository.PreviousGameExists());

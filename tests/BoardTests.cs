@@ -92,6 +92,12 @@ namespace WP7Calcoolation.Tests
                 EnterSolution(board);
                 Assert.True(board.TestResult());
             }
+
+            // A 6x6 fill can strike an unsolved cell's last choice; no cell may be left unsolved.
+            for (int attempt = 0; attempt < 3000; attempt++)
+            {
+                Assert.DoesNotContain(NewBoard(6).Matrix.Cells, cell => cell.CellValue == "0");
+            }
         }
 
         [Fact]
@@ -126,10 +132,11 @@ namespace WP7Calcoolation.Tests
         }
 
         [Fact]
-        public void Cage_TestResult_FailsAnInexactQuotientAndAnEmptyCage()
+        public void Cage_TestResult_FailsAnInexactQuotientAnUnfilledCellAndAnEmptyCage()
         {
             Assert.False(CageOf(Operations.Divide, 3, 7, 2).TestResult());
             Assert.False(CageOf(Operations.Divide, 3, 2, 7).TestResult());
+            Assert.False(CageOf(Operations.Divide, 3, 6, 0).TestResult());
             Assert.False(CageOf(Operations.Plus, 0).TestResult());
         }
 

@@ -22,7 +22,7 @@ namespace WP7Calcoolation
             System.Reflection.AssemblyName assemblyName = new System.Reflection.AssemblyName(System.Reflection.Assembly.GetExecutingAssembly().FullName);
             version = assemblyName.Version;
             txtAppName.Text = "Cal·cool·ation";
-            this.txtVersion.Text = string.Format("Version {0}.{1}.{2}", version.Major, version.Minor, version.Revision);
+            this.txtVersion.Text = string.Format("Version {0}.{1}.{2}", version.Major, version.Minor, version.Build);
         }
 
 		/// <summary>

@@ -469,12 +469,12 @@ namespace WP7Calcoolation
 			// size and mode come from storage.
 			if (!BoardRepository.PreviousGameExists())
 			{
-				if (this.NavigationContext.QueryString["StartMode"] != null)
+				if (this.NavigationContext.QueryString.ContainsKey("StartMode"))
 				{
 					startMode = int.Parse(this.NavigationContext.QueryString["StartMode"]);
 					size = int.Parse(this.NavigationContext.QueryString["Size"]);
 				}
-				else
+				else if (this.NavigationContext.QueryString.ContainsKey("Size"))
 				{
 					size = int.Parse(this.NavigationContext.QueryString["Size"]);
 				}
@@ -592,14 +592,15 @@ namespace WP7Calcoolation
 
 		private void txtBox_KeyPress(object sender, KeyEventArgs e)
 		{
-			// Only keys from "1" up to the board size are accepted, using a string comparison of
-			// the key names; any other key is swallowed.
-			if (e.Key.ToString().CompareTo("1") < 0 || e.Key.ToString().CompareTo(this.size.ToString()) > 0 || showCandidates)
+			// Only the digit keys from 1 up to the board size are accepted; any other key is
+			// swallowed.
+			int number = e.Key - Key.D0;
+			if (number < 1 || number > this.size || showCandidates)
 			{
 				e.Handled = true;
 				return;
 			}
-			board.Matrix.Cell(currentX, currentY ).UserValue = Convert.ToInt32(e.Key.ToString());
+			board.Matrix.Cell(currentX, currentY ).UserValue = number;
 			
 		}
 

@@ -454,6 +454,13 @@ namespace WP7Calcoolation.Core
                            break;
                        }
                    }
+                   // No cell is left to guess, yet one is unsolved: a guess or a forced digit
+                   // struck its last choice, so the grid is filled again from the start.
+                   if (!restart && matrix.Cells.Any(cell => cell.CellValue == "0"))
+                   {
+                       matrix.Reset();
+                       restart = true;
+                   }
                }
            }
         }

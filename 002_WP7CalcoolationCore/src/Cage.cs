@@ -75,8 +75,11 @@ namespace WP7Calcoolation.Core
                         int div = 0;
                         int remainder = 0;
                         
-                        // An unfilled cell has UserValue 0, so either division here throws when a
-                        // cell is empty.
+                        // An unfilled cell has UserValue 0 and fails the cage before either division.
+                        if (cellList[0].UserValue == 0 || cellList[1].UserValue == 0)
+                        {
+                            break;
+                        }
                         div = Convert.ToInt32(cellList[0].UserValue) / Convert.ToInt32(cellList[1].UserValue);
                         remainder = Convert.ToInt32(cellList[0].UserValue) - (div * Convert.ToInt32(cellList[1].UserValue));
                         if (div == result && remainder == 0)

@@ -60,7 +60,7 @@ namespace WP7Calcoolation.Data {
                 if (isolatedStorage.FileExists(BOARD_FILE_PATH)) {
                     try {
                         isolatedStorage.DeleteFile(BOARD_FILE_PATH);
-
+                        returnValue = true;
                     } catch {
                     }
                 }

@@ -492,9 +492,8 @@ namespace WP7Calcoolation.UI
                 atest[3] = showCandidate4 ? "4" : "";
                 atest[4] = showCandidate5 ? "5" : "";
                 atest[5] = showCandidate6 ? "6" : "";
-                // The result of Concat is discarded, so the single remaining digit is never
-                // written to the cell.
-                string.Concat(atest);
+                // The single remaining digit becomes the cell's value.
+                this.SetNumber(int.Parse(string.Concat(atest)));
             }
             this.DisplayCandidates();
         }
